@@ -388,6 +388,9 @@ public class Player : MonoBehaviour
 	
 	void Deadth()
 	{
+		// A bat or arrow passing the dead player again must not end the run twice.
+		if (!isRunning)
+			return;
 		print("Death");
 		rigidbody2D.velocity = Vector3.zero;
 		isRunning = false;
