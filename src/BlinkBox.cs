@@ -4,7 +4,7 @@ using UnityEngine;
 /// Flashes the sprite between color1 and its original color every 0.1 s while running.
 /// </summary>
 public class BlinkBox : MonoBehaviour {
-    private Color color1;
+    private Color color1 = new Color (188f / 255f, 151f / 255f, 0, 1);
     private Color color2;
     
     private bool changer = false;
@@ -12,15 +12,13 @@ public class BlinkBox : MonoBehaviour {
 
     void Start()
     {
-        color1 = new Color (188f / 255f, 151f / 255f, 0, 1);
         // The starting sprite color is kept so setRunning(false) can restore it.
         color2 = gameObject.GetComponent<SpriteRenderer>().color;
         InvokeRepeating("ChangeColor", 0f, 0.1f);
     }
 
     /// <summary>
-    /// Called from Bat.Start; if that runs before this Start, color1 is replaced by the default set
-    /// there.
+    /// Called from Bat.Start to blink in the bat's own colour instead of the default.
     /// </summary>
     public void setColorChange(Color color)
     {
