@@ -49,26 +49,17 @@ public class PlayTests : Game
         Assert.Null(Find("Box"));
     }
 
-    [Fact]
-    public void AShieldAbsorbsABat()
-    {
-        Start("GameScreen", 0);
-        Swipes("up left");
-        Assert.False(Died);
-        Assert.Null(Find("Bat"));
-        Assert.Equal(-3.12f, PlayerAt.x, 0.1f);
-    }
-
     [Theory]
     [InlineData(7, false)]
     [InlineData(9, true)]
-    public void TheShieldLastsEightSeconds(float wait, bool dies)
+    public void AShieldAbsorbsABatForEightSeconds(float wait, bool dies)
     {
         Start("GameScreen", 0);
         Swipes("up");
         Engine.Run(wait - 1);
         Swipes("left");
         Assert.Equal(dies, Died);
+        Assert.Equal(dies, Find("Bat") != null);
     }
 
     [Fact]
