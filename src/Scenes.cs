@@ -146,11 +146,11 @@ public static class Scenes
         game.pauseButton = Button("Pause", cam, 3, 6);
 
         PauseLayer pause = game.pauseLayer = Node("PauseLayer", cam).AddComponent<PauseLayer>();
-        pause.pkButtons = new PKButton[] { Button("Continue", pause.transform, 0, 1.5f), Button("Restart", pause.transform, 0, 0), Button("Menu", pause.transform, 0, -1.5f) };
+        pause.pkButtons = new PKButton[] { Button("Continue", pause.transform, 0, -1.5f), Button("Restart", pause.transform, 0, -3), Button("Menu", pause.transform, 0, -4.5f) };
         pause.gameObject.SetActive(false);
 
         LoseLayer lose = game.loseLayer = Node("LoseLayer", cam).AddComponent<LoseLayer>();
-        lose.pkButtons = new PKButton[] { Button("Restart", lose.transform, 0, 0), Button("Menu", lose.transform, 0, -1.5f) };
+        lose.pkButtons = new PKButton[] { Button("Restart", lose.transform, 0, -1.5f), Button("Menu", lose.transform, 0, -3) };
         lose.scoreLabel = Label("LoseScore", lose.transform, 0, 2);
         lose.newText = Node("New", lose.transform, 0, 3);
         lose.newText.AddComponent<TextMesh>().text = "new";
