@@ -20,9 +20,9 @@ while ((line = Console.ReadLine()) != null)
     int way = Array.IndexOf(ways, arg);
     float seconds;
     if (command == "tap" && button != null)
-        Touch(Camera.main.WorldToScreenPoint(button.transform.position), Vector3.zero);
+        Engine.Touch(Camera.main.WorldToScreenPoint(button.transform.position), Vector3.zero);
     else if (command == "swipe" && way >= 0)
-        Touch(centre, moves[way]);
+        Engine.Touch(centre, moves[way]);
     else if (command == "wait" && float.TryParse(arg, out seconds))
         Engine.Run(seconds);
     else if (command == "show" && arg == null)
@@ -38,11 +38,3 @@ while ((line = Console.ReadLine()) != null)
         Console.WriteLine("usage: tap NAME | swipe up|down|left|right | wait SECONDS | show");
 }
 
-// A touch as a finger makes it: press, a frame, release where the finger went, two frames.
-void Touch(Vector3 at, Vector3 move)
-{
-    Engine.Press(at);
-    Engine.Run(Engine.Step);
-    Engine.Release(at + move);
-    Engine.Run(2 * Engine.Step);
-}

@@ -36,23 +36,15 @@ public class Game : IDisposable
         Engine.Run(0.1f);
     }
 
-    protected static void Touch(Vector3 at, float dx = 0, float dy = 0)
-    {
-        Engine.Press(at);
-        Engine.Run(Engine.Step);
-        Engine.Release(at + new Vector3(dx, dy));
-        Engine.Run(2 * Engine.Step);
-    }
-
     protected static void Tap(string name)
     {
         PKButton button = UnityEngine.Object.FindObjectsOfType<PKButton>().First(b => b.gameObject.name == name);
-        Touch(Camera.main.WorldToScreenPoint(button.transform.position));
+        Engine.Touch(Camera.main.WorldToScreenPoint(button.transform.position), Vector3.zero);
     }
 
     protected static void Swipe(float dx, float dy)
     {
-        Touch(new Vector3(Screen.width / 2f, Screen.height / 2f), dx, dy);
+        Engine.Touch(new Vector3(Screen.width / 2f, Screen.height / 2f), new Vector3(dx, dy));
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine, which is not rebuilt: the object model, frames, messages, time,
 // levels, resources and stored preferences, with only the members the game, its start and its
 // tests call. Engine is the host's side: it registers levels and resources, runs frames and
-// presses and releases the mouse at a screen point.
+// touches the screen.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,7 +23,6 @@ namespace UnityEngine
         internal static List<(GameObject obj, float at)> doomed = new List<(GameObject, float)>();
         internal static float time;
         internal static string nextLevel;
-        static GameObject pressed;
 
         static Engine() { layers[0] = "Default"; }
 
@@ -51,20 +50,20 @@ namespace UnityEngine
                 Frame();
         }
 
-        public static void Press(Vector3 screen)
+        // A touch as a finger makes it: press at a screen point, a frame, release where the finger
+        // went, two frames.
+        public static void Touch(Vector3 at, Vector3 move)
         {
-            Input.mousePosition = screen;
-            Vector3 p = Camera.main.ScreenToWorldPoint(screen);
+            Input.mousePosition = at;
+            Vector3 p = Camera.main.ScreenToWorldPoint(at);
             Collider2D hit = Physics2D.Active().Where(c => c.Contains(p)).OrderBy(c => c.transform.position.z).FirstOrDefault();
-            pressed = hit ? hit.gameObject : null;
+            GameObject pressed = hit ? hit.gameObject : null;
             if (pressed) SendAll(pressed, "OnMouseDown");
-        }
-
-        public static void Release(Vector3 screen)
-        {
-            Input.mousePosition = screen;
+            Frame();
+            Input.mousePosition = at + move;
             if (pressed) SendAll(pressed, "OnMouseUp");
-            pressed = null;
+            Frame();
+            Frame();
         }
 
         static IEnumerable<Behaviour> Behaviours()
