@@ -117,10 +117,10 @@ public class MapCreator : MonoBehaviour,
 
         for (int i = 0; i < boxLayer.childCount; i++)
         {
-            GameObject score = Instantiate(boxPrefab) as GameObject;
-            score.transform.parent = slayer.transform;
-            score.transform.position = boxLayer.GetChild(i).position + offset;
-            score.name = "Box";
+            GameObject box = Instantiate(boxPrefab) as GameObject;
+            box.transform.parent = slayer.transform;
+            box.transform.position = boxLayer.GetChild(i).position + offset;
+            box.name = "Box";
         }
 
         Destroy(boxLayer.gameObject);
@@ -138,12 +138,12 @@ public class MapCreator : MonoBehaviour,
 
         for (int i = 0; i < itemLayer.childCount; i++)
         {
-            int itemName = Random.Range(0, iname.Length);
+            int itemIndex = Random.Range(0, iname.Length);
 
-            GameObject items = Instantiate(Resources.Load<GameObject>("Items/" + iname[itemName])) as GameObject;
+            GameObject items = Instantiate(Resources.Load<GameObject>("Items/" + iname[itemIndex])) as GameObject;
             items.transform.parent = slayer.transform;
             items.transform.position = itemLayer.GetChild(i).position + offset;
-            items.name = iname[itemName];
+            items.name = iname[itemIndex];
         }
 
         Destroy(itemLayer.gameObject);
@@ -217,8 +217,7 @@ public class MapCreator : MonoBehaviour,
             string lname = loxoLayer.GetChild(i).gameObject.name;
             loxo.name = lname;
             // The marker name sets the rotation and names the copy.
-            Quaternion rot = Quaternion.Euler(0f, 0f, this.CalculateSpringsAngle(lname));
-            loxo.transform.rotation = rot;
+            loxo.transform.rotation = Quaternion.Euler(0f, 0f, CalculateSpringsAngle(lname));
         }
 
         Destroy(loxoLayer.gameObject);
