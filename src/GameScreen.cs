@@ -71,9 +71,7 @@ public class GameScreen : MonoBehaviour, PKButton.IPKButtonListener, PauseLayer.
         var tiledMap = map.GetComponent<Tiled2Unity.TiledMap>();
         // Pixel height over 200 gives world units; a 1280-pixel map adds 6.4, moving the running
         // height from -6.4 to 0.
-        float he = (tiledMap.MapHeightInPixels / 200f);
-
-        height = he + height;
+        height = tiledMap.MapHeightInPixels / 200f + height;
         
         map.transform.position = new Vector3(-3.84f, height, map.transform.position.z);
 
@@ -118,7 +116,7 @@ public class GameScreen : MonoBehaviour, PKButton.IPKButtonListener, PauseLayer.
     {
         Vector3 touchUp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-        Vector3 touch = (touchUp - touchDown);
+        Vector3 touch = touchUp - touchDown;
 
         // Ties favour horizontal movement.
         if (Mathf.Abs(touch.x) >= Mathf.Abs(touch.y))
